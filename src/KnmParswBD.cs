@@ -157,18 +157,18 @@ namespace KnmParswBD
 
         public object AS_DataRequest(String ProviderName, object Data)
         {
-            object[] Datos;
-            // DBNull becomes a one-element array holding an empty string. Any other non-array
-            // value fails the cast, and the general catch reports it as a COMException.
-            if (!(Data is DBNull))
-                Datos = (object[])Data;
-            else
-            {
-                Datos = new object[1];
-                Datos[0] = "";
-            }
+            object[] Datos = null;
             try
             {
+                // DBNull becomes a one-element array holding an empty string. Any other non-array
+                // value fails the cast, and the general catch reports it as a COMException.
+                if (!(Data is DBNull))
+                    Datos = (object[])Data;
+                else
+                {
+                    Datos = new object[1];
+                    Datos[0] = "";
+                }
                 object Result = com.AS_DataRequest(ProviderName, Datos);
                 return Result;
             }
@@ -333,17 +333,17 @@ namespace KnmParswBD
         }
 
         public int Generic(object pDataIN, out object pDataOUT) {
-            Object[] Datos;
-            // DBNull is sent as a one-element array holding an empty string. Other input must
-            // already be an object array, or the general catch reports the cast failure.
-            if ( pDataIN is DBNull ) {
-                Datos = new Object[1];
-                Datos[0]="";
-            }
-            else
-                Datos = (Object[])pDataIN;
-
             try{
+                Object[] Datos;
+                // DBNull is sent as a one-element array holding an empty string. Other input must
+                // already be an object array, or the general catch reports the cast failure.
+                if ( pDataIN is DBNull ) {
+                    Datos = new Object[1];
+                    Datos[0]="";
+                }
+                else
+                    Datos = (Object[])pDataIN;
+
                 Object[] dData_Out;
                 int Result = com.Generic(Datos, out  dData_Out );
                 pDataOUT = dData_Out;
