@@ -47,6 +47,7 @@ namespace AppServer
         {
             if (value is object[] items) return "{" + string.Join(", ", items.Select(Show)) + "}";
             if (value is byte[] bytes) return "byte[" + bytes.Length + "]";
+            if (value is string text) return "\"" + text + "\"";
             return value == null ? "null" : value.ToString();
         }
 
