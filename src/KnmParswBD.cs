@@ -63,8 +63,9 @@ namespace KnmParswBD
             g_valueA = valueA;
             g_valueB = valueB;
             // The channel is replaced each time this method is called, and every later call uses
-            // the new one. The arguments are also saved so InicializaServer can rebuild the same
-            // channel.
+            // the new one; the previous channel is aborted so its connection is released. The
+            // arguments are also saved so InicializaServer can rebuild the same channel.
+            if (com != null) ((System.ServiceModel.IClientChannel)com).Abort();
             com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKnmParswWCF>(valueA, valueB).Channel;
         }
 
