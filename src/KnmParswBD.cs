@@ -7,7 +7,7 @@ namespace KnmParswBD
     [Guid("93E22AF4-5F30-41EE-8941-63C9D3DFF378")]
     public interface IKnmParsw
     {
-        void Set_Appserver(String valueA, String valueB);
+        void Set_Appserver(String appServer, String serviceName);
         int ProgramLogin(object p_data_in, out object p_data_out, out string p_txtError);
         int Generic(object pDataIN, out object pDataOUT);
         DateTime BuscarFechaServidor();
@@ -28,8 +28,8 @@ namespace KnmParswBD
 
         private object g_data_out;
         private String g_Txterror;
-        private String g_valueA;
-        private String g_valueB;
+        private String g_appServer;
+        private String g_serviceName;
 
         /// <summary>
         /// This is the text shown to the COM caller when a timeout or lost connection is not
@@ -49,7 +49,7 @@ namespace KnmParswBD
         /// to be sent again before the retried call.
         /// </summary>
         void InicializaServer() {
-            Set_Appserver(g_valueA,g_valueB);
+            Set_Appserver(g_appServer,g_serviceName);
             // Only a login result of 1 counts as failure here. A transport failure inside
             // ProgramLogin returns 0, so this does not throw and the caller's retry goes ahead on
             // the new channel.
@@ -58,15 +58,15 @@ namespace KnmParswBD
             }
         }
 
-        public void Set_Appserver(String valueA, String valueB)
+        public void Set_Appserver(String appServer, String serviceName)
         {
-            g_valueA = valueA;
-            g_valueB = valueB;
+            g_appServer = appServer;
+            g_serviceName = serviceName;
             // The channel is replaced each time this method is called, and every later call uses
             // the new one; the previous channel is aborted so its connection is released. The
             // arguments are also saved so InicializaServer can rebuild the same channel.
             if (com != null) ((System.ServiceModel.IClientChannel)com).Abort();
-            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKnmParswWCF>(valueA, valueB).Channel;
+            com = new KactusDiscovery.ServiceWrapper<ServiceReference.IKnmParswWCF>(appServer, serviceName).Channel;
         }
 
         private void OnChannelFaulted(object sender, EventArgs e)

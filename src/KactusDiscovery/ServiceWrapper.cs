@@ -3,16 +3,16 @@ using System.ServiceModel;
 namespace KactusDiscovery
 {
     /// <summary>
-    /// Opens a channel of contract T to the service valueB on the application server valueA
-    /// (host:port). NetTcpBinding gives the session that the contract requires.
+    /// Opens a channel of contract T to the service serviceName on the application server
+    /// appServer (host:port). NetTcpBinding gives the session that the contract requires.
     /// </summary>
     public class ServiceWrapper<T>
     {
         public T Channel { get; private set; }
 
-        public ServiceWrapper(string valueA, string valueB)
+        public ServiceWrapper(string appServer, string serviceName)
         {
-            var factory = new ChannelFactory<T>(new NetTcpBinding(), new EndpointAddress("net.tcp://" + valueA + "/" + valueB));
+            var factory = new ChannelFactory<T>(new NetTcpBinding(), new EndpointAddress("net.tcp://" + appServer + "/" + serviceName));
             Channel = factory.CreateChannel();
         }
     }
