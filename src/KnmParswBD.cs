@@ -80,7 +80,7 @@ namespace KnmParswBD
                 object retObj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
                 // A null result is turned into DBNull so the COM caller gets an empty variant and
                 // not a null object.
-                return retObj == null ? (object) DBNull.Value : retObj;
+                return retObj == null ? DBNull.Value : retObj;
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -92,13 +92,13 @@ namespace KnmParswBD
                // caught by the sibling catch clauses, so it reaches the COM caller unwrapped.
                InicializaServer();
                  object retObj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                 return retObj == null ? (object)DBNull.Value : retObj; 
+                 return retObj == null ? DBNull.Value : retObj; 
             }
             catch (System.TimeoutException)
             {
                 InicializaServer();
                 object retObj = com.AS_ApplyUpdates(ProviderName, Delta, MaxErrors, out ErrorCount, ref OwnerData);
-                return retObj == null ? (object)DBNull.Value : retObj; 
+                return retObj == null ? DBNull.Value : retObj; 
             }
             catch (System.Exception ex)
             {
