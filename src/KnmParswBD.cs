@@ -170,8 +170,7 @@ namespace KnmParswBD
                     Datos = new object[1];
                     Datos[0] = "";
                 }
-                object Result = com.AS_DataRequest(ProviderName, Datos);
-                return Result;
+                return com.AS_DataRequest(ProviderName, Datos);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -180,8 +179,7 @@ namespace KnmParswBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object Result = com.AS_DataRequest(ProviderName, Datos);
-                return Result;                
+                return com.AS_DataRequest(ProviderName, Datos);
             }
             catch (System.TimeoutException ex)
             {
@@ -197,8 +195,7 @@ namespace KnmParswBD
         {
             try
             {
-                object Result = com.AS_GetProviderNames();
-                return Result;
+                return com.AS_GetProviderNames();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -207,8 +204,7 @@ namespace KnmParswBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                object Result = com.AS_GetProviderNames();
-                return Result;                 
+                return com.AS_GetProviderNames();
             }
             catch (System.TimeoutException ex)
             {
@@ -224,8 +220,7 @@ namespace KnmParswBD
         {
             try
             {                
-                var retobject = com.AS_GetParams(ProviderName, ref OwnerData);
-                return retobject;                 
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -234,8 +229,7 @@ namespace KnmParswBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var retobject = com.AS_GetParams(ProviderName, ref OwnerData);
-                return retobject;                 
+                return com.AS_GetParams(ProviderName, ref OwnerData);
             }
             catch (System.TimeoutException ex)
             {
@@ -251,8 +245,7 @@ namespace KnmParswBD
         {
             try
             {
-                var retobject = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return retobject;                 
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -261,8 +254,7 @@ namespace KnmParswBD
             catch (System.ServiceModel.CommunicationException)
             {
                 InicializaServer();
-                var retobject = com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
-                return retobject;                 
+                return com.AS_RowRequest(ProviderName, Row, RequestType, ref OwnerData);
             }
             catch (System.TimeoutException ex)
             {
@@ -370,8 +362,7 @@ namespace KnmParswBD
 
         public DateTime BuscarFechaServidor() {
             try{
-                DateTime dResultado = com.BuscarFechaServidor();
-                return dResultado;
+                return com.BuscarFechaServidor();
             }
             catch (System.ServiceModel.FaultException ex)
             {
@@ -442,8 +433,7 @@ namespace KnmParswBD
             try
             {
                 object[]Datos = (object[])pDataIN;
-                int Result = com.GenerarRMT(Datos);
-                return Result;
+                return com.GenerarRMT(Datos);
             }
             catch (System.ServiceModel.FaultException ex)
             {
